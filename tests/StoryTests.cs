@@ -76,13 +76,10 @@ public class StoryTests
 		var main = Build(false);
 		Press("a");
 		Run(5.7);
-		var rounds = new[] { ("x y b a", "One", "Two"), ("a b x y", "Two", "Three") };
-		var lines = new[] { "first", "second" };
-		for (var round = 0; round < 2; round++)
+		var ticks = new[] { "One", "Two", "Three", "Four" };
+		foreach (var (buttons, name, line, next) in new[] { ("x y b a", "One", "first", "Two"), ("a b x y", "Two", "second", "Three") })
 		{
-			var (buttons, name, next) = rounds[round];
 			var steps = buttons.Split(' ');
-			var ticks = new[] { "One", "Two", "Three", "Four" };
 			for (var step = 0; step < 4; step++)
 			{
 				var pressed = Press(steps[step]);
@@ -90,7 +87,7 @@ public class StoryTests
 				Assert.Contains("mainController sound", pressed);
 			}
 			var printed = Run(10.3 + 3 - Engine.FrameTime);
-			AssertInOrder(printed, $"skippingStone trigger Skip{name}", $"lines{name} shown", $"{lines[round]}Line shown",
+			AssertInOrder(printed, $"skippingStone trigger Skip{name}", $"lines{name} shown", $"{line}Line shown",
 				$"constellation{name} trigger Rise", "myCam trigger GoBack");
 			Assert.DoesNotContain($"comboImage{next} shown", printed);
 			Assert.Contains($"comboImage{next} shown", Run(Engine.FrameTime));
