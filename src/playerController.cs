@@ -38,25 +38,25 @@ if(canInstantiateStone){
 stone.transform.position = instantiatePoint.transform.position;
 }
 }
-float distance2 = Vector3.Distance(stone.transform.position, instantiatePoint.transform.position);
-float distance = Vector3.Distance(stone.transform.position, pointOne.transform.position);
-float distance3 = Vector3.Distance(stone.transform.position, pointTwo.transform.position);
-float distance4 = Vector3.Distance(stone.transform.position, pointThree.transform.position);
+float distanceToStart = Vector3.Distance(stone.transform.position, instantiatePoint.transform.position);
+float distanceToOne = Vector3.Distance(stone.transform.position, pointOne.transform.position);
+float distanceToTwo = Vector3.Distance(stone.transform.position, pointTwo.transform.position);
+float distanceToThree = Vector3.Distance(stone.transform.position, pointThree.transform.position);
 
 
 // A 1 unit radius marks arrival; Lerp only approaches its target, so an exact match would never
 // come.
-if(distance < 1){
+if(distanceToOne < 1){
 	goToOne = false;
 	goToTwo = true;
 }
-if(distance3 < 1){
+if(distanceToTwo < 1){
 	goToTwo = false;
 	goToThree = true;
 
 
 }
-if(distance4 < 1){
+if(distanceToThree < 1){
 		canInstantiateStone = true;
 
 	}
