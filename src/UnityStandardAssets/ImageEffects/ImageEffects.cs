@@ -24,11 +24,11 @@ namespace UnityStandardAssets.ImageEffects
 		Off,
 	}
 
+	/// <summary>
+	/// Explicit values keep saved settings stable if members are reordered.
+	/// </summary>
 	public enum BloomScreenBlendMode 
 	{
-		/// <summary>
-		/// Explicit values keep saved settings stable if members are reordered.
-		/// </summary>
 		Screen = 0,
 		Add = 1,
 	}
