@@ -29,11 +29,11 @@ public static class Program
 		main.testing = testing;
 		foreach (var field in typeof(mainController).GetFields().Where(f => f.FieldType == typeof(GameObject)))
 		{
-			var shown = new GameObject(field.Name);
+			var fieldObject = new GameObject(field.Name);
 			if (Animated.Contains(field.Name))
-				shown.AddComponent<Animator>();
-			shown.SetActive(!Hidden.Contains(field.Name));
-			field.SetValue(main, shown);
+				fieldObject.AddComponent<Animator>();
+			fieldObject.SetActive(!Hidden.Contains(field.Name));
+			field.SetValue(main, fieldObject);
 		}
 		main.endSong.AddComponent<AudioSource>();
 
@@ -69,7 +69,7 @@ public static class Program
 			if (lines.TryDequeue(out var line))
 				Input.Press(line);
 			Engine.Frame();
-			var wait = frame * 20 - clock.ElapsedMilliseconds;
+			var wait = frame * Engine.FrameTime * 1000 - clock.ElapsedMilliseconds;
 			if (wait > 0)
 				Thread.Sleep((int)wait);
 		}
